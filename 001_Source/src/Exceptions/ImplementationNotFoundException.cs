@@ -1,0 +1,11 @@
+using System;
+
+namespace MonoGame.FourEngine.Exceptions
+{
+    internal class ImplementationNotFoundException : Exception
+    {
+        public ImplementationNotFoundException(Type type) : base($"Implementation type for [{type.Name}] not found!")
+        {
+        }
+    }
+}

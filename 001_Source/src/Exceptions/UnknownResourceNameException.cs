@@ -1,0 +1,11 @@
+using System;
+
+namespace MonoGame.FourEngine.Exceptions
+{
+    internal class UnknownResourceNameException : Exception
+    {
+        public UnknownResourceNameException(string typeName) : base($"Resource name [{typeName}] not found!")
+        {
+        }
+    }
+}

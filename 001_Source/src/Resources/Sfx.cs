@@ -1,0 +1,29 @@
+using Microsoft.Xna.Framework.Audio;
+
+namespace MonoGame.FourEngine.Resources
+{
+    public class Sfx : IResource
+    {
+        public bool Permanent { get; protected set; }
+        public SoundEffect SoundEffect { get; }
+
+        public Sfx(SfxDefinition def)
+        {
+            SoundEffect = ReadSoundEffect(def.FileName);
+        }
+        
+        private SoundEffect ReadSoundEffect(string fileName)
+        {
+            using (var stream = ServiceLocator.ResourceLoader.GetStream(fileName))
+            {
+                var res = SoundEffect.FromStream(stream);
+                return res;   
+            }
+        }
+        
+        public void Dispose()
+        {
+            SoundEffect?.Dispose();
+        }
+    }
+}

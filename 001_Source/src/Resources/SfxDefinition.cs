@@ -1,0 +1,7 @@
+namespace MonoGame.FourEngine.Resources
+{
+    public class SfxDefinition : IResourceDefinition
+    {
+        public string FileName { get; set;}
+    }
+}

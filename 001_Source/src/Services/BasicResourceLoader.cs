@@ -1,0 +1,26 @@
+using System;
+using System.IO;
+using System.Linq;
+
+namespace MonoGame.FourEngine.Services
+{
+    public class BasicResourceLoader : IResourceLoader
+    {
+        public Stream GetStream(string fileName)
+        {
+            foreach (var assembly in ServiceLocator.Assemblies)
+            {
+                var names = assembly.GetManifestResourceNames();
+                var name = names.FirstOrDefault(n => n.EndsWith(fileName));
+                if (name != null)
+                {
+                    var res = assembly.GetManifestResourceStream(name);
+                    
+                    return res;
+                }   
+            }
+
+            throw new FileNotFoundException($"File [{fileName}] not found.");
+        }
+    }
+}

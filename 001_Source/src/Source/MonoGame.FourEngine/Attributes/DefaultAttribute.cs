@@ -1,0 +1,6 @@
+using System;
+
+namespace MonoGame.FourEngine.Attributes
+{
+    public class DefaultAttribute : Attribute { }
+}

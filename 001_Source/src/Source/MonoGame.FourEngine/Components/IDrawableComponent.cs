@@ -1,0 +1,9 @@
+namespace MonoGame.FourEngine.Components
+{
+    interface IDrawableComponent
+    {
+        SpriteDrawEventArgs DrawArgs { get; }
+
+        bool ManipulationEnabled { get; }
+    }
+}

@@ -1,0 +1,76 @@
+using MonoGame.FourEngine.Resources;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+
+namespace MonoGame.FourEngine.Components
+{
+    public class SpriteComponent : Component, IDrawableComponent
+    {
+        public Color Color { get; set; } = Color.White;
+
+        public Sprite Sprite { get; }
+
+        public Point Frame { get; set; }
+
+        public int Width => Sprite.Size.X;
+
+        public int Height => Sprite.Size.Y;
+
+        public SpriteDrawEventArgs DrawArgs { get; protected set; }
+
+        public bool ManipulationEnabled { get; set; }
+
+        public Point FrameCount => new Point(Sprite.Texture.Width / Width, Sprite.Texture.Height / Height);
+
+        public SpriteComponent(SpriteDefinition def)
+        {
+            if (def == null)
+                return;
+
+            ServiceLocator.ResourceManager.Add(ResourceTypes.Sprite, def);
+
+            if (!string.IsNullOrEmpty(def?.FileName))
+                Sprite = ServiceLocator.ResourceManager.Get<Sprite>(def.FileName);
+        }
+
+        public bool Contains(Point point)
+        {
+            if (point.X < Position.X)
+                return false;
+
+            if (point.Y < Position.Y)
+                return false;
+
+            if (point.X > Position.X + Width)
+                return false;
+
+            if (point.Y > Position.Y + Height)
+                return false;
+
+            return true;
+        }
+
+        public override void OnDraw(DrawEventArgs args)
+        {
+            base.OnDraw(args);
+
+            if (Sprite == null)
+                return;
+			
+            var DrawArgs = Sprite[Frame].CreateDrawArgs(Position, Color);
+			
+            OnBeforeDraw(DrawArgs);
+
+			this.DrawArgs = DrawArgs;
+			
+			args.Batch.Draw(Sprite.Texture, DrawArgs.DestinationRectangle, DrawArgs.SourceRectangle, DrawArgs.Color, DrawArgs.Rotation, DrawArgs.Origin, DrawArgs.SpriteEffects, 0f);
+        }
+
+        protected virtual void OnBeforeDraw(SpriteDrawEventArgs args)
+        {
+            BeforeDraw?.Invoke(args);
+        }
+
+        public event SpriteDrawHandler BeforeDraw;
+    }
+}

@@ -1,0 +1,9 @@
+namespace MonoGame.FourEngine.Components
+{
+	interface ISoundComponent
+	{
+		void Play();
+
+		void Stop();
+	}
+}

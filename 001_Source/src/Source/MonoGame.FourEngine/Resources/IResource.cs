@@ -1,0 +1,9 @@
+using System;
+
+namespace MonoGame.FourEngine.Resources
+{
+    public interface IResource : IDisposable
+    {
+        bool Permanent { get; }
+    }
+}

@@ -1,0 +1,7 @@
+namespace MonoGame.FourEngine.Resources
+{
+    public interface IResourceDefinition
+    {
+        string FileName { get; }
+    }
+}

@@ -1,0 +1,8 @@
+namespace MonoGame.FourEngine.Tiled
+{
+    public enum MapOrientation
+    {
+        Orthogonal,
+        Isometric
+    }
+}

@@ -1,0 +1,15 @@
+using System.Collections.Generic;
+
+namespace MonoGame.FourEngine.Tiled
+{
+    public static class SceneExt
+    {
+        public static IEnumerable<Entity> AddMap(this Scene scene, Map map, int layer = 0)
+        {
+            foreach (var entity in map.GetEntities(layer))
+            {
+                yield return scene.AddEntity(entity);
+            }
+        }
+    }
+}
