@@ -151,7 +151,7 @@ namespace MonoGame.FourEngine.Components
                     _animationEnumerator.Reset();
                     _animationEnumerator.MoveNext();
                     Current = _animationEnumerator.Current.SpriteFrame;
-                    _msLeft = 0;
+                    _msLeft = _animationEnumerator.Current.Delay.TotalMilliseconds;
                 }
                 public void Dispose() => _animationEnumerator.Dispose();
 
