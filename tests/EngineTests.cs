@@ -47,7 +47,7 @@ namespace MonoGame.FourEngine.Tests
             var scene = surface.Scene;
             var updates = 0;
             var top = (Box)scene.AddEntity(new Box { Frame = new Point(1, 0) });
-            var bottom = scene.AddEntity(new Box());
+            scene.AddEntity(new Box());
             var counter = scene.AddEntity(new ComponentWrapper<ActionComponent>(new ActionComponent(a => updates++)));
             top.SpriteComponent.Layer = 2;
             Assert.Empty(scene.Entities);
