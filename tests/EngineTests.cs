@@ -34,10 +34,11 @@ namespace MonoGame.FourEngine.Tests
         });
 
         [Fact]
-        public void ServicesComeFromTheGameFirstAndPreferDefault() => Run(game =>
+        public void ServicesAndTypesComeFromTheGameFirstAndPreferDefault() => Run(game =>
         {
             Assert.IsType<GameKeyboard>(ServiceLocator.KeyboardControl);
             Assert.IsType<BasicPointerControl>(ServiceLocator.PointerControl);
+            Assert.Equal(typeof(KeyState), ServiceLocator.Types["KeyState"].AsType());
         });
 
         [Fact]
@@ -125,12 +126,14 @@ namespace MonoGame.FourEngine.Tests
             var surface = new DrawingSurface(8, 8);
             var first = Assert.IsType<TestScene>(surface.Scene);
             var box = (Box)first.AddEntity(new Box());
+            var inner = (DrawingSurface)first.AddEntity(new DrawingSurface(2, 2));
             surface.Step();
             var other = surface.NavigateTo<OtherScene>();
             Assert.Same(other, surface.Scene);
             Assert.Same(surface, other.DrawingSurface);
             Assert.True(box.Disposed);
             Assert.True(box.SpriteComponent.Sprite.Texture.IsDisposed);
+            Assert.True(inner.Target.IsDisposed);
             Assert.Empty(first.Entities);
         });
 
@@ -254,14 +257,16 @@ namespace MonoGame.FourEngine.Tests
         [Fact]
         public void FramedAnimationKeepsEachFrameForItsDelay() => Run(game =>
         {
-            var (box, frames, completed) = Animate(new AnimationComponent.FramedAnimation(new[]
+            var animation = new AnimationComponent.FramedAnimation(new[]
             {
                 new AnimationComponent.AnimationFrame(0, 0, 50),
                 new AnimationComponent.AnimationFrame(1, 0, 50),
                 new AnimationComponent.AnimationFrame(2, 0, 50)
-            }, false), 15);
+            }, false);
+            var (box, frames, completed) = Animate(animation, 15);
             Assert.Equal(("000001111122222", 1), (frames, completed));
             Assert.False(box.AnimationComponent.IsRunning);
+            Assert.Equal("000001111122222", Animate(animation, 15).frames);
         });
 
         [Fact]
@@ -286,6 +291,12 @@ namespace MonoGame.FourEngine.Tests
             Assert.Equal(Color.Lime, pixels(1, 3));
             Assert.Equal((7, 2), (label.Width, label.Height));
             Assert.Equal(8, label.Component.Font.MeasureText("a b"));
+            Assert.Equal(8, label.Component.Font.MeasureText("a\r\n b"));
+
+            var spaced = (SpacedLabel)surface.Scene.AddEntity(new SpacedLabel { Text = "abc", Position = new Point(0, 5) });
+            surface.Step();
+            pixels = surface.Pixels();
+            Assert.Equal((Color.Red, Color.Blue, Color.Red), (pixels(0, 5), pixels(2, 5), pixels(4, 5)));
         });
 
         [Fact]

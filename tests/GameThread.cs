@@ -142,6 +142,24 @@ namespace MonoGame.FourEngine.Tests
         };
     }
 
+    public class SpacedLabel : TextEntity
+    {
+        protected override FontDefinition FontDefinition => new FontDefinition
+        {
+            FileName = "sheet.png",
+            Size = new Point(2),
+            Spacing = new Point(3, 0),
+            Margin = new Point(1),
+            Alphabet = "abc",
+            WidthMap = new Dictionary<int, string> { [2] = "abc" }
+        };
+    }
+
+    // shares its simple name with the engine's KeyState
+    public class KeyState
+    {
+    }
+
     public class FedKeyboard : BasicKeyboardControl
     {
         public HashSet<Keys> Down { get; } = new HashSet<Keys>();

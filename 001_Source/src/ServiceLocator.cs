@@ -55,7 +55,7 @@ namespace MonoGame.FourEngine
             }
 
             _reg = serviceToType;
-            Types = new ReadOnlyDictionary<string, TypeInfo>(reffTypes.ToDictionary(t => t.Name));
+            Types = new ReadOnlyDictionary<string, TypeInfo>(reffTypes.GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First()));
         }
 
         public static T Resolve<T>()

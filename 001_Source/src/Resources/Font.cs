@@ -29,7 +29,7 @@ namespace MonoGame.FourEngine.Resources
 
             int x = 0, y = 0;
             _positions = new Dictionary<char, Point>();
-            var width = Texture.Width / Size.X;
+            var width = (Texture.Width - Margin.X + Spacing.X) / (Size.X + Spacing.X);
             foreach (var ch in Alphabet)
             {
                 _positions.Add(ch, new Point(x,y));
@@ -47,7 +47,7 @@ namespace MonoGame.FourEngine.Resources
             if (string.IsNullOrWhiteSpace(text))
                 return 0;
             var len = 0;
-            text = text.Replace("\r", string.Empty);
+            text = text.Replace("\r", string.Empty).Replace("\n", string.Empty);
             for (int i = 0; i < text.Length; i++)
             {
                 var ch = text[i];

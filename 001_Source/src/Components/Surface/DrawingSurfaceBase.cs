@@ -95,6 +95,7 @@ namespace MonoGame.FourEngine
         {
             base.Dispose();
             Transformations.Clear();
+            Target?.Dispose();
         }
     }
 }

@@ -25,6 +25,7 @@ namespace MonoGame.FourEngine.Components
         {
             _animation = animation;
             _animationEnumerator = animation.GetEnumerator();
+            _animationEnumerator.Reset();
         }
 
         public void StopAnimation()
