@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using MonoGame.FourEngine;
@@ -30,7 +29,7 @@ namespace Example
 
         public ExampleScene()
         {
-            this.AddMap(new Map("map.tmx")).ToList();
+            this.AddMap(new Map("map.tmx"));
             AddEntity(_hero);
             AddEntity(_counter);
             _hero.SpriteComponent.Layer = _counter.Component.Layer = 1;

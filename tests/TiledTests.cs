@@ -36,15 +36,15 @@ namespace MonoGame.FourEngine.Tests
         });
 
         [Fact]
-        public void IsometricTilesFollowTheirTileHeightAndTheMapIsLazy() => Run(game =>
+        public void IsometricTilesFollowTheirTileHeight() => Run(game =>
         {
             var surface = new DrawingSurface<TestScene>(4, 4);
             var map = new Map(new MapDefinition { FileName = "iso.tmx" });
-            surface.Scene.AddMap(map);
+            var added = surface.Scene.AddMap(map);
             surface.Step();
-            Assert.Empty(surface.Scene.Entities);
+            Assert.Equal(added, surface.Scene.Entities);
 
-            var tiles = surface.Scene.AddMap(map).Cast<TiledEntity>().ToList();
+            var tiles = added.Cast<TiledEntity>().ToList();
             Assert.Equal(MapOrientation.Isometric, map.Orientation);
             Assert.Equal(new[] { new Point(0, 0), new Point(-1, 1), new Point(1, 1), new Point(0, 4) }, tiles.Select(t => t.Position));
             Assert.Equal(new Point(1, 1), tiles[3].Frame);

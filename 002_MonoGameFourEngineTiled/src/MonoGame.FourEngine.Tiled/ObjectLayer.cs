@@ -77,7 +77,7 @@ namespace MonoGame.FourEngine.Tiled {
             foreach (var prop in item.IntProperties) {
                 var type = entity.GetType();
                 var property = type.GetRuntimeProperty(prop.Key);
-                property.SetValue(entity, (object)prop.Value);
+                property?.SetValue(entity, (object)prop.Value);
             }
         }
     }

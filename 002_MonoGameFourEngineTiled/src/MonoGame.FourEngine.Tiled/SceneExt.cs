@@ -6,10 +6,12 @@ namespace MonoGame.FourEngine.Tiled
     {
         public static IEnumerable<Entity> AddMap(this Scene scene, Map map, int layer = 0)
         {
+            var added = new List<Entity>();
             foreach (var entity in map.GetEntities(layer))
             {
-                yield return scene.AddEntity(entity);
+                added.Add(scene.AddEntity(entity));
             }
+            return added;
         }
     }
 }

@@ -18,8 +18,8 @@ namespace MonoGame.FourEngine.Tiled {
             Position = new Point(
                 (int)float.Parse(xElement.Attribute("x").Value, CultureInfo.InvariantCulture),
                 (int)float.Parse(xElement.Attribute("y").Value, CultureInfo.InvariantCulture));
-            Width = int.Parse(xElement.AttributeOrZero("width").Value, CultureInfo.InvariantCulture);
-            Height = int.Parse(xElement.AttributeOrZero("height").Value, CultureInfo.InvariantCulture);
+            Width = (int)float.Parse(xElement.AttributeOrZero("width").Value, CultureInfo.InvariantCulture);
+            Height = (int)float.Parse(xElement.AttributeOrZero("height").Value, CultureInfo.InvariantCulture);
 
             var properties = xElement.ElementOrNull("properties")?.Descendants("property").ToList();
             if (properties != null) {
