@@ -293,7 +293,7 @@ namespace MonoGame.FourEngine.Tests
             Assert.Equal(8, label.Component.Font.MeasureText("a b"));
             Assert.Equal(8, label.Component.Font.MeasureText("a\r\n b"));
 
-            var spaced = (SpacedLabel)surface.Scene.AddEntity(new SpacedLabel { Text = "abc", Position = new Point(0, 5) });
+            surface.Scene.AddEntity(new SpacedLabel { Text = "abc", Position = new Point(0, 5) });
             surface.Step();
             pixels = surface.Pixels();
             Assert.Equal((Color.Red, Color.Blue, Color.Red), (pixels(0, 5), pixels(2, 5), pixels(4, 5)));
