@@ -43,10 +43,8 @@ namespace MonoGame.FourEngine.Tiled {
                     yield return null;
                 }
                 else {
-                    var entityAsBasicEntity = entity as BasicEntity;
-                    if (entityAsBasicEntity != null) {
-                        var basicEntity = entityAsBasicEntity;
-
+                    var basicEntity = entity as BasicEntity;
+                    if (basicEntity != null) {
                         FillBasicEntity(basicEntity, item);
                     }
                     else {
@@ -77,7 +75,7 @@ namespace MonoGame.FourEngine.Tiled {
             foreach (var prop in item.IntProperties) {
                 var type = entity.GetType();
                 var property = type.GetRuntimeProperty(prop.Key);
-                property?.SetValue(entity, (object)prop.Value);
+                property?.SetValue(entity, prop.Value);
             }
         }
     }

@@ -19,17 +19,17 @@ namespace MonoGame.FourEngine.Tiled {
             return (gid >= this.FirstGid) && (gid < this.FirstGid + this.TileCount);
         }
 
-        public TiledEntity CreateEntity(int x, int y, int frameindex, int tilesetGid, int layer) {
+        public TiledEntity CreateEntity(int x, int y, int frameIndex, int tilesetGid, int layer) {
             var sprite = new SpriteDefinition {
                 FileName = ImageSource,
                 Size = TileSize,
                 Spacing = new Point(Spacing),
                 Margin = new Point(Margin),
             };
-            frameindex = frameindex - tilesetGid;
+            frameIndex = frameIndex - tilesetGid;
 
             var entity = new TiledEntity(sprite);
-            entity.SpriteComponent.Frame = new Point(frameindex % Columns, frameindex / Columns);
+            entity.SpriteComponent.Frame = new Point(frameIndex % Columns, frameIndex / Columns);
             entity.SpriteComponent.Layer = layer;
 
             return entity;

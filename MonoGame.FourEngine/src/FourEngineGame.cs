@@ -28,7 +28,7 @@ namespace MonoGame.FourEngine
             set
             {
                 _targetFps = value;
-                OnTargetFps();
+                OnTargetFpsChanged();
             }
         }
 
@@ -65,13 +65,13 @@ namespace MonoGame.FourEngine
                 SynchronizeWithVerticalRetrace = true,
             };
 
-            var asmblies = new List<Assembly>();
+            var assemblies = new List<Assembly>();
             if (DefaultAssemblies != null)
-                asmblies.AddRange(DefaultAssemblies);
+                assemblies.AddRange(DefaultAssemblies);
             if (additionalAssemblies != null)
-                asmblies.AddRange(additionalAssemblies);
-            asmblies.Add(typeof(FourEngineGame).GetTypeInfo().Assembly);
-            ServiceLocator.Init(asmblies.ToArray());
+                assemblies.AddRange(additionalAssemblies);
+            assemblies.Add(typeof(FourEngineGame).GetTypeInfo().Assembly);
+            ServiceLocator.Init(assemblies.ToArray());
         }
 
         protected override void Initialize()
@@ -120,7 +120,7 @@ namespace MonoGame.FourEngine
             RootSurface?.Draw(time);
         }
 
-        private void OnTargetFps()
+        private void OnTargetFpsChanged()
             => TargetElapsedTime = TimeSpan.FromMilliseconds(System.Math.Floor(1000d / (TargetFps + 1)));
 
         private void OnResolutionChanged()

@@ -176,7 +176,7 @@ namespace MonoGame.FourEngine
         public void EnableManipulation()
             => DrawingSurface.Component.ManipulationEnabled = true;
 
-        public virtual void OnPrimaryClick(ClickedEventArgs point)
+        public virtual void OnPrimaryClick(ClickedEventArgs args)
         {
 
         }

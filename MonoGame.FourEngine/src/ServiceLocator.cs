@@ -29,16 +29,16 @@ namespace MonoGame.FourEngine
         {
             Assemblies = new ReadOnlyCollection<Assembly>(assemblies);
             var types = assemblies.Select(a => a.DefinedTypes).ToList();
-            var reffTypes = types.SelectMany(a => a).Where(t => t.IsPublic).ToList();
-            var services = reffTypes.Where(t => t.HasAttribute<Attributes.ServiceAttribute>()).ToList();
+            var publicTypes = types.SelectMany(a => a).Where(t => t.IsPublic).ToList();
+            var services = publicTypes.Where(t => t.HasAttribute<Attributes.ServiceAttribute>()).ToList();
             var serviceToType = new Dictionary<string, TypeInfo>();
 
             foreach (var service in services)
             {
                 TypeInfo impl = null;
-                foreach (var tpes in types)
+                foreach (var assemblyTypes in types)
                 {
-                    impl = tpes.Where(t => service.IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface)
+                    impl = assemblyTypes.Where(t => service.IsAssignableFrom(t) && !t.IsAbstract && !t.IsInterface)
                         .OrderByDescending(t => t.HasAttribute<DefaultAttribute>())
                         .FirstOrDefault();
                     if (impl != null) break;
@@ -55,7 +55,7 @@ namespace MonoGame.FourEngine
             }
 
             _reg = serviceToType;
-            Types = new ReadOnlyDictionary<string, TypeInfo>(reffTypes.GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First()));
+            Types = new ReadOnlyDictionary<string, TypeInfo>(publicTypes.GroupBy(t => t.Name).ToDictionary(g => g.Key, g => g.First()));
         }
 
         public static T Resolve<T>()

@@ -15,9 +15,9 @@ namespace MonoGame.FourEngine.Components
 
         public bool ManipulationEnabled { get; set; }
 
-        public DrawingSurfaceComponent(DrawingSurfaceBase target)
+        public DrawingSurfaceComponent(DrawingSurfaceBase drawingSurface)
         {
-			DrawingSurface = target;
+			DrawingSurface = drawingSurface;
         }
 
         public override void OnUpdate(UpdateEventArgs args)
@@ -34,7 +34,7 @@ namespace MonoGame.FourEngine.Components
 			if (DrawingSurface.Target == null)
                 return;
 
-            var DrawArgs = new SpriteDrawEventArgs(this)
+            var drawArgs = new SpriteDrawEventArgs(this)
             {
                 DestinationRectangle = new Rectangle(Position.X, Position.Y, Width, Height),
                 SourceRectangle = DrawingSurface.Target.Bounds,
@@ -42,11 +42,11 @@ namespace MonoGame.FourEngine.Components
                 SpriteEffects = SpriteEffects.None
             };
 
-            BeforeDraw?.Invoke(DrawArgs);
+            BeforeDraw?.Invoke(drawArgs);
 
-            this.DrawArgs = DrawArgs;
+            DrawArgs = drawArgs;
 
-			args.Batch.Draw(DrawingSurface.Target, DrawArgs.DestinationRectangle, DrawArgs.SourceRectangle, DrawArgs.Color, DrawArgs.Rotation, DrawArgs.Origin, DrawArgs.SpriteEffects, 0f);
+			args.Batch.Draw(DrawingSurface.Target, drawArgs.DestinationRectangle, drawArgs.SourceRectangle, drawArgs.Color, drawArgs.Rotation, drawArgs.Origin, drawArgs.SpriteEffects, 0f);
         }
 		public event SpriteDrawHandler BeforeDraw;
     }

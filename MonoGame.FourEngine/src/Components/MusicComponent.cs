@@ -17,7 +17,7 @@ namespace MonoGame.FourEngine.Components
 
         public MusicComponent(MusicDefinition def)
         {
-            ServiceLocator.ResourceManager.Add("Music", def);
+            ServiceLocator.ResourceManager.Add(ResourceTypes.Music, def);
             if (!string.IsNullOrEmpty(def?.FileName))
                 Music = ServiceLocator.ResourceManager.Get<Music>(def.FileName);
         }

@@ -21,7 +21,7 @@ namespace MonoGame.FourEngine.Components
 
         public SfxComponent(SfxDefinition def)
         {
-            ServiceLocator.ResourceManager.Add("Sfx", def);
+            ServiceLocator.ResourceManager.Add(ResourceTypes.Sfx, def);
             if (!string.IsNullOrEmpty(def?.FileName))
                 Sfx = ServiceLocator.ResourceManager.Get<Sfx>(def.FileName);
         }

@@ -57,13 +57,13 @@ namespace MonoGame.FourEngine.Components
             if (Sprite == null)
                 return;
 			
-            var DrawArgs = Sprite[Frame].CreateDrawArgs(Position, Color);
+            var drawArgs = Sprite[Frame].CreateDrawArgs(Position, Color);
 			
-            OnBeforeDraw(DrawArgs);
+            OnBeforeDraw(drawArgs);
 
-			this.DrawArgs = DrawArgs;
+			DrawArgs = drawArgs;
 			
-			args.Batch.Draw(Sprite.Texture, DrawArgs.DestinationRectangle, DrawArgs.SourceRectangle, DrawArgs.Color, DrawArgs.Rotation, DrawArgs.Origin, DrawArgs.SpriteEffects, 0f);
+			args.Batch.Draw(Sprite.Texture, drawArgs.DestinationRectangle, drawArgs.SourceRectangle, drawArgs.Color, drawArgs.Rotation, drawArgs.Origin, drawArgs.SpriteEffects, 0f);
         }
 
         protected virtual void OnBeforeDraw(SpriteDrawEventArgs args)

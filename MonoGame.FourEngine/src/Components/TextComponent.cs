@@ -7,7 +7,7 @@ namespace MonoGame.FourEngine.Components
     {
         public TextComponent(FontDefinition def)
         {
-            ServiceLocator.ResourceManager.Add("Font", def);
+            ServiceLocator.ResourceManager.Add(ResourceTypes.Font, def);
             if (!string.IsNullOrEmpty(def?.FileName))
                 Font = ServiceLocator.ResourceManager.Get<Font>(def.FileName);
         }

@@ -47,11 +47,11 @@ namespace MonoGame.FourEngine.Math
         {
             var cos = System.Math.Cos(angle);
             var sin = System.Math.Sin(angle);
-            var left = point - center;
+            var relative = point - center;
             return new Point()
             {
-                X = (int)(cos * left.X - sin * left.Y + center.X),
-                Y = (int)(sin * left.X + cos * left.Y + center.Y)
+                X = (int)(cos * relative.X - sin * relative.Y + center.X),
+                Y = (int)(sin * relative.X + cos * relative.Y + center.Y)
             };
         }
     }

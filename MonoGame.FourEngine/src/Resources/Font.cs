@@ -29,12 +29,12 @@ namespace MonoGame.FourEngine.Resources
 
             int x = 0, y = 0;
             _positions = new Dictionary<char, Point>();
-            var width = (Texture.Width - Margin.X + Spacing.X) / (Size.X + Spacing.X);
+            var columns = (Texture.Width - Margin.X + Spacing.X) / (Size.X + Spacing.X);
             foreach (var ch in Alphabet)
             {
                 _positions.Add(ch, new Point(x,y));
                 x += 1;
-                if (x == width)
+                if (x == columns)
                 {
                     x = 0;
                     y++;
@@ -66,7 +66,7 @@ namespace MonoGame.FourEngine.Resources
         {
             if (string.IsNullOrWhiteSpace(text))
                 return;
-            var x = Point.Zero;
+            var offset = Point.Zero;
             foreach (var ch in text)
             {
                 if (ch == '\n')
@@ -75,19 +75,19 @@ namespace MonoGame.FourEngine.Resources
                 }
                 else if (ch == '\r')
                 {
-                    x += new Point(-x.X, Size.Y);
+                    offset += new Point(-offset.X, Size.Y);
                     continue;
                 }
                 else if (ch == ' ')
                 {
-                    x += new Point(_width['_'], 0);
+                    offset += new Point(_width['_'], 0);
                     continue;
                 }
 
                 var pos = _positions[ch];
                 var frame = this[pos];
-                frame.Draw(batch, position + x, color);
-                x += new Point(_width[ch], 0);
+                frame.Draw(batch, position + offset, color);
+                offset += new Point(_width[ch], 0);
             }
         }
     }

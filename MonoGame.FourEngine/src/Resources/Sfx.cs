@@ -16,8 +16,7 @@ namespace MonoGame.FourEngine.Resources
         {
             using (var stream = ServiceLocator.ResourceLoader.GetStream(fileName))
             {
-                var res = SoundEffect.FromStream(stream);
-                return res;   
+                return SoundEffect.FromStream(stream);
             }
         }
         

@@ -14,9 +14,7 @@ namespace MonoGame.FourEngine.Services
                 var name = names.FirstOrDefault(n => n.EndsWith(fileName));
                 if (name != null)
                 {
-                    var res = assembly.GetManifestResourceStream(name);
-                    
-                    return res;
+                    return assembly.GetManifestResourceStream(name);
                 }   
             }
 
